@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum AppStore
+{
+	quabetix=0,MacAppStore,iOSAppStore,Google,Amazon,Samsung,TresDm,Oculus,Steam,Unlocked
+}
