@@ -76,10 +76,13 @@ namespace UnityEngine
 
         public void SetActive(bool value) => activeSelf = value;
 
-        public void SendMessage(string methodName)
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
+
+        // With a value, a method that takes it is called, else one that takes nothing.
+        public void SendMessage(string methodName, object value)
         {
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour b && !c.destroyed) Engine.Call(b, methodName);
+                if (c is MonoBehaviour b && !c.destroyed) Engine.Call(b, methodName, value);
         }
 
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => !o.destroyed && o.activeInHierarchy && o.name == name);

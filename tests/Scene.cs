@@ -56,7 +56,7 @@ static class Scene
         Engine.Frame();
     }
 
-    public static void Click(GameObject o) => Click(UnityEngine.Camera.main.WorldToScreenPoint(o.transform.position));
+    public static void Click(GameObject o, bool release = true) => Click(UnityEngine.Camera.main.WorldToScreenPoint(o.transform.position), release);
 
     // A click at a point of the 1280-unit GUI canvas (origin top left) on a screen of any width.
     public static void ClickCanvas(float x, float y)
