@@ -204,3 +204,278 @@ public class Round
         Assert.Equal(100, GameGUI.buttonsize);
     }
 }
+
+public class RoomObjects
+{
+    static GameControl Round(int level)
+    {
+        Engine.Reset();
+        GUISettingss.selectionLevel = level; GUISettingss.relaxMode = false; GUISettingss.volumeFX = 1;
+        GUIAbout.unlocked = false; GUIAbout.koins = 0; SwitchControl.flfound = false;
+        FlareControl.gun = false; FlareControl.rounds = 0;
+        return Scene.Round();
+    }
+
+    [Fact]
+    public void TheObjectToFindFliesAwayAndPickupsGiveGunRoundAndFlashlight()
+    {
+        GameControl game = Round(1);
+        Scene.Findable("FlareGun", new Vector3(-1, 1, 5));
+        Scene.Findable("FlareRound", new Vector3(0, 1, 5));
+        Scene.Findable("FlashLight", new Vector3(1, 1, 5));
+        Engine.Run(1);
+        GameObject found = GameObject.Find(GameControl.toFind);
+        found.AddComponent<HingeJoint>();
+        Scene.Click(found);
+        Assert.Null(found.GetComponent<Rigidbody>());
+        Assert.Null(found.GetComponent<HingeJoint>());
+        Engine.Run(1);
+        Assert.True(found.transform.position.y > 0.01f);
+        Engine.Run(5);
+        Assert.True(found == null);
+
+        int score = GUISettingss.score;
+        Scene.Click(GameObject.Find("FlareGun"));
+        Assert.True(FlareControl.gun);
+        Assert.Equal(game.gunSound, Scene.Playing(GameObject.Find("GameControl")));
+        Engine.Run(1);
+        Scene.Click(GameObject.Find("FlareRound"));
+        Assert.Equal(1, FlareControl.rounds);
+        Engine.Run(1);
+        Scene.Click(GameObject.Find("FlashLight"));
+        Assert.True(SwitchControl.flfound);
+        Assert.Equal(game.flightSound, Scene.Playing(GameObject.Find("GameControl")));
+        // The gun's and the round's clicks are less 1; the flashlight's sound already plays when its click is checked.
+        Assert.Equal(score + 5 + 5 + 20 - 2, GUISettingss.score);
+        Engine.Frame();
+        Assert.Null(GameObject.Find("FlareGun"));
+        Assert.Null(GameObject.Find("FlashLight"));
+    }
+
+    [Fact]
+    public void OnBeginnerTheFlashlightIsFoundByItself()
+    {
+        Round(0);
+        Scene.Findable("FlashLight", new Vector3(1, 1, 5));
+        Engine.Run(0.1f);
+        Assert.True(SwitchControl.flfound);
+        Assert.Null(GameObject.Find("FlashLight"));
+    }
+
+    [Fact]
+    public void ABodyIsLiftedAndSpunByADragAndPushedAwayByAClick()
+    {
+        Engine.Reset();
+        GameControl.toFind = "Lantern";
+        Scene.Camera();
+        Rigidbody bucket = Scene.Findable("Bucket", new Vector3(0, 0, 5)).GetComponent<Rigidbody>();
+        Engine.Frame();
+        Scene.Click(bucket.gameObject, false);
+        Input.mousePosition += new Vector3(5, 0, 0);
+        Engine.Frame();
+        Assert.Equal(Vector3.zero, bucket.velocity);
+        Input.mousePosition += new Vector3(15, 0, 0);
+        Engine.Frame();
+        Assert.Equal(new Vector3(0, 0.4f, 0), bucket.velocity);
+        Assert.True(bucket.angularVelocity.magnitude > 0);
+        Input.SetMouseButton(0, false);
+        Engine.Frame();
+        Assert.Equal(new Vector3(0, 0.4f, 0), bucket.velocity);
+
+        bucket.velocity = Vector3.zero;
+        Scene.Click(bucket.gameObject);
+        Assert.Equal(new Vector3(0, 0, 3), bucket.velocity);
+    }
+
+    [Fact]
+    public void HitsSoundAfterTheFirstSecondsTheBroomRestsAndCandlesArePushed()
+    {
+        Engine.Reset();
+        GUISettingss.volumeFX = 0.5f;
+        ObjectControl broom = Scene.Findable("Broom", Vector3.zero);
+        Rigidbody candle = Scene.Findable("Candle 1", Vector3.one).GetComponent<Rigidbody>();
+        AudioSource sound = broom.GetComponent<AudioSource>();
+        Engine.Run(3.4f);
+        Assert.Equal(new Vector3(1, 0, 0), candle.velocity);
+        broom.gameObject.SendMessage("OnCollisionEnter", new Collision(new Vector3(0, 4, 3)));
+        broom.gameObject.SendMessage("OnCollisionStay");
+        Assert.False(sound.isPlaying);
+        Assert.False(broom.GetComponent<Rigidbody>().isKinematic);
+        Engine.Run(0.2f);
+        broom.gameObject.SendMessage("OnCollisionEnter", new Collision(new Vector3(0, 4, 3)));
+        broom.gameObject.SendMessage("OnCollisionStay");
+        Assert.True(sound.isPlaying);
+        Assert.Equal(0.25f, sound.volume, 3);
+        Assert.True(broom.GetComponent<Rigidbody>().isKinematic);
+    }
+}
+
+public class Devices
+{
+    static FlareControl Gun()
+    {
+        Engine.Reset();
+        GUISettingss.score = 50; GameGUI.buttonsize = 200; FlareControl.firing = false;
+        GameControl.toFind = "Lantern";
+        Scene.Make("Lantern", new Vector3(0, 0, 8));
+        Transform head = Scene.Camera().transform;
+        GameObject flare = Scene.Make("Flare", Vector3.zero);
+        flare.AddComponent<AudioSource>().clip = Scene.Clip("shot");
+        flare.AddComponent<ParticleSystem>();
+        flare.AddComponent<Light>();
+        FlareControl control = flare.AddComponent<FlareControl>();
+        control.head = head;
+        control.flaregun = Scene.Make("Gun", new Vector3(0.2f, -0.2f, 0.4f), head).transform;
+        control.flaregun.localEulerAngles = new Vector3(300, 0, 0);
+        control.hammer = Scene.Make("Hammer", Vector3.zero, control.flaregun).transform;
+        Engine.Frame();
+        FlareControl.gun = true; FlareControl.rounds = 2;
+        return control;
+    }
+
+    [Fact]
+    public void AFlareFliesToTheObjectAndTheGunFiresAndLowers()
+    {
+        FlareControl control = Gun();
+        Input.SetAxis("Flare", 1);
+        Engine.Frame();
+        Input.SetAxis("Flare", 0);
+        Assert.Equal(1, FlareControl.rounds);
+        Assert.Equal(30, GUISettingss.score);
+        Assert.True(control.GetComponent<Light>().enabled);
+        Engine.Run(2);
+        Assert.False(FlareControl.firing);
+        Assert.Equal(50, control.hammer.localEulerAngles.x, 1);
+        Assert.InRange(control.flaregun.localEulerAngles.x, 180, 335);
+        Assert.True(control.transform.position.z > 1);
+        Engine.Run(2.1f);
+        Assert.False(control.GetComponent<ParticleSystem>().emission.enabled);
+        Assert.True(control.GetComponent<Light>().enabled);
+        Engine.Run(1);
+        Assert.False(control.GetComponent<Light>().enabled);
+        Assert.Equal(control.head.position, control.transform.position);
+
+        Scene.Click(new Vector3(1270, 10, 0));
+        Assert.Equal(0, FlareControl.rounds);
+        Assert.Equal(10, GUISettingss.score);
+    }
+
+    [Fact]
+    public void NoFlareWithoutGunOrRoundsOrAfterTheGame()
+    {
+        Gun();
+        FlareControl.gun = false;
+        Input.SetAxis("Flare", 1);
+        Engine.Frame();
+        FlareControl.gun = true; FlareControl.rounds = 0;
+        Engine.Frame();
+        FlareControl.rounds = 2; GameControl.toFind = "Game Over";
+        Engine.Frame();
+        Assert.Equal(2, FlareControl.rounds);
+        Assert.Equal(50, GUISettingss.score);
+        Assert.False(FlareControl.firing);
+    }
+
+    static SwitchControl Switch(string name, float x, Transform flashlight)
+    {
+        GameObject o = Scene.Make(name, new Vector3(x, 0, 3));
+        o.AddComponent<SphereCollider>();
+        SwitchControl s = o.AddComponent<SwitchControl>();
+        s.myLight = o.AddComponent<Light>();
+        s.lampRenderer = o.AddComponent<MeshRenderer>();
+        s.lampOn = new Material(); s.lampOff = new Material();
+        s.stick = Scene.Make("Lever", Vector3.zero, o.transform).transform;
+        s.flashlight = flashlight;
+        s.flLight = Scene.Make("FlashLight Light", Vector3.zero);
+        return s;
+    }
+
+    static Transform Flashlight()
+    {
+        Engine.Reset();
+        GUISettingss.score = 0;
+        Transform flashlight = Scene.Make("Torch", new Vector3(-0.166f, -0.3f, 0.5f), Scene.Camera().transform).transform;
+        flashlight.localEulerAngles = new Vector3(300, 0, 0);
+        return flashlight;
+    }
+
+    [Fact]
+    public void SwitchesTurnLightsScoreOnceAndRaiseOrLowerTheFlashlight()
+    {
+        GUISettingss.selectionLevel = 1;
+        Transform torch = Flashlight();
+        SwitchControl a = Switch("Switch1", -1, torch), b = Switch("Switch2", 1, torch);
+        Engine.Frame();
+        Scene.Click(a.gameObject);
+        Assert.Equal(45, a.stick.localEulerAngles.x, 1);
+        Assert.True(a.myLight.enabled);
+        Assert.Equal(a.lampOn, a.lampRenderer.material);
+        Assert.Equal(1, SwitchControl.lightsOn);
+        Assert.Equal(10, GUISettingss.score);
+        Scene.Click(a.gameObject);
+        Assert.Equal(315, a.stick.localEulerAngles.x, 1);
+        Assert.False(a.myLight.enabled);
+        Assert.Equal(a.lampOff, a.lampRenderer.material);
+        Assert.Equal(0, SwitchControl.lightsOn);
+        Assert.Equal(10, GUISettingss.score);
+
+        SwitchControl.flfound = true;
+        Engine.Run(2);
+        Assert.True(a.flLight.activeSelf);
+        Assert.Equal(new Vector3(4.231f, 183, 0.222f), torch.localEulerAngles);
+        Scene.Click(a.gameObject);
+        Scene.Click(b.gameObject);
+        Engine.Run(2);
+        Assert.False(b.flLight.activeSelf);
+        Assert.InRange(torch.localEulerAngles.x, 180, 335);
+    }
+
+    [Fact]
+    public void OnAdvancedOnlyTheLeverMoves()
+    {
+        GUISettingss.selectionLevel = 2;
+        SwitchControl s = Switch("Switch1", 0, Flashlight());
+        Engine.Frame();
+        Scene.Click(s.gameObject);
+        Assert.Equal(45, s.stick.localEulerAngles.x, 1);
+        Assert.False(s.myLight.enabled);
+        Assert.Equal(0, SwitchControl.lightsOn);
+        Assert.Equal(0, GUISettingss.score);
+    }
+
+    [Fact]
+    public void DoorsSlideAndSwingOpenAndBackWithAFadedSound()
+    {
+        Engine.Reset();
+        GUISettingss.volumeFX = 0.5f;
+        Scene.Camera();
+        AnimateDoor door = Scene.With<AnimateDoor>("Puerta 1", new Vector3(0, 0, 4));
+        door.gameObject.AddComponent<SphereCollider>();
+        AudioSource sound = door.gameObject.AddComponent<AudioSource>();
+        sound.clip = Scene.Clip("door", 2);
+        Engine.Frame();
+        Scene.Click(door.gameObject);
+        Assert.True(sound.isPlaying);
+        Assert.Equal(0.5f, sound.volume);
+        Engine.Run(0.6f);
+        Assert.True(door.open);
+        Assert.Equal(4.8f, door.transform.localPosition.z, 3);
+        Assert.False(sound.isPlaying);
+        Assert.Equal(1, sound.volume);
+        Scene.Click(door.gameObject);
+        Engine.Run(0.5f);
+        Assert.False(door.open);
+        Assert.Equal(4, door.transform.localPosition.z, 3);
+
+        AnimateCellDoor cell = Scene.With<AnimateCellDoor>("Cell", new Vector3(0, 0, 3));
+        cell.gameObject.AddComponent<AudioSource>();
+        cell.gameObject.AddComponent<SphereCollider>();
+        Engine.Frame();
+        Scene.Click(cell.gameObject);
+        Engine.Run(1);
+        Assert.Equal(42, cell.transform.localEulerAngles.y, 3);
+        Scene.Click(cell.gameObject);
+        Engine.Run(1);
+        Assert.Equal(0, cell.transform.localEulerAngles.y);
+    }
+}

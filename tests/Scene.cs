@@ -34,6 +34,7 @@ static class Scene
     public static GameControl Round()
     {
         Camera();
+        GameControl.playswitch = GameControl.playflight = false;
         GameObject control = Make("GameControl", Vector3.zero);
         control.AddComponent<AudioSource>();
         GameControl game = control.AddComponent<GameControl>();

@@ -71,7 +71,7 @@ public class Screens
         Assert.Contains("الصعوبة", Texts());
         Assert.Equal("Lantern", LanguageManager.GetText("Lantern"));
 
-        GUISettingss.selectionLevel = 0;
+        GUISettingss.selectionLevel = 0; FlareControl.rounds = 0;
         GameControl.toFind = "Lantern";
         Scene.With<GameGUI>("HUD").flares = new Texture2D[1];
         Engine.Frame();
