@@ -62,8 +62,8 @@ public class FixedPlacement : MonoBehaviour
 		}
 		else
 		{
-			// This branch runs only when jointed is false and needs a HingeJoint, reattached at
-			// the new position.
+			// This branch runs for a jointed object other than the Chandelier and the Crane Hook
+			// and needs a HingeJoint, reattached at the new position.
 			HingeJoint hj = (HingeJoint) gameObject.GetComponent(typeof(HingeJoint));
 			hj.connectedAnchor = transform.position;
 		}

@@ -119,19 +119,23 @@ namespace UnityEngine
             RenderSettings.ambientLight = Color.black;
         }
 
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-
-        // Sends a message to a behaviour's method of any access level that takes no arguments.
-        internal static object Call(MonoBehaviour b, string name)
+        // Sends a message to a behaviour's method of any access level: one that takes the value, or none.
+        internal static object Call(MonoBehaviour b, string name, object value = null)
         {
-            Type t = b.GetType();
-            if (!methods.TryGetValue((t, name), out MethodInfo m))
-            {
-                for (Type s = t; s != null && m == null; s = s.BaseType)
-                    m = s.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                methods[(t, name)] = m;
-            }
-            try { return m?.Invoke(b, null); }
+            var key = (b.GetType(), name, value?.GetType());
+            if (methods.TryGetValue(key, out MethodInfo m)) return Invoke(b, m, value);
+            for (Type s = b.GetType(); s != null && m == null; s = s.BaseType)
+                m = s.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(i => i.Name == name && (i.GetParameters().Length == 0 || value != null && i.GetParameters().Length == 1 && i.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
+                    .OrderByDescending(i => i.GetParameters().Length).FirstOrDefault();
+            return Invoke(b, methods[key] = m, value);
+        }
+
+        static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
+
+        static object Invoke(MonoBehaviour b, MethodInfo m, object value)
+        {
+            try { return m?.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { value }); }
             catch (TargetInvocationException e) { Report(e.InnerException); return null; }
         }
 
