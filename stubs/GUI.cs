@@ -31,7 +31,6 @@ namespace UnityEngine
         public string kind, text;
         public Rect rect;
         public float value, angle;
-        public override string ToString() => $"{kind} {rect} \"{text}\" {value}";
     }
 
     public static class GUI
