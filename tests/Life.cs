@@ -8,7 +8,6 @@ public class Life
 {
 	static GhostControl Ghost(int level, bool relax = false)
 	{
-		Engine.Reset();
 		UnityEngine.Random.InitState(7);
 		GUISettingss.selectionLevel = level; GUISettingss.relaxMode = relax; GUISettingss.score = 250;
 		GameControl.playfinish = false; BansheeControl.visible = false;
@@ -27,6 +26,7 @@ public class Life
 	[Fact]
 	public void AfterTwelveIdleSecondsTheGhostScaresAndReturns()
 	{
+		Engine.Reset();
 		GhostControl ghost = Ghost(1);
 		Transform neck = ghost.transform.parent;
 		Engine.Run(11.9f);
@@ -49,10 +49,12 @@ public class Life
 	[Fact]
 	public void NoScareWhileTheBansheeIsSeenAndNoGhostInRelaxMode()
 	{
+		Engine.Reset();
 		GhostControl ghost = Ghost(0);
 		BansheeControl.visible = true;
 		Engine.Run(20);
 		Assert.Equal(250, GUISettingss.score);
+		Engine.Reset();
 		Ghost(0, true);
 		Engine.Frame();
 		Assert.Null(GameObject.Find("Ghost"));
@@ -60,7 +62,6 @@ public class Life
 
 	static BansheeControl Banshee(bool relax = false)
 	{
-		Engine.Reset();
 		GUISettingss.relaxMode = relax;
 		GameControl.playfinish = false; BansheeControl.visible = false;
 		Scene.Camera(new Vector3(0, 1.5f, 0));
@@ -77,6 +78,7 @@ public class Life
 	[Fact]
 	public void ASeenBansheeScreamsRushesLightsUpAndIsGone()
 	{
+		Engine.Reset();
 		BansheeControl banshee = Banshee();
 		Engine.Run(0.1f);
 		Assert.Equal("ability_scream", banshee.anim.lastPlayed);
@@ -93,12 +95,14 @@ public class Life
 	[Fact]
 	public void TheBansheeScreamsWhenClickedNotWhenSeenAfterTheRoundAndIsGoneInRelaxMode()
 	{
+		Engine.Reset();
 		BansheeControl banshee = Banshee();
 		GameControl.playfinish = true;
 		Engine.Run(1);
 		Assert.Null(banshee.anim.lastPlayed);
 		Scene.Click(Camera.main.WorldToScreenPoint(banshee.transform.position + new Vector3(0, 1.2f, 0)));
 		Assert.Equal("ability_scream", banshee.anim.lastPlayed);
+		Engine.Reset();
 		Banshee(true);
 		Engine.Frame();
 		Assert.Null(GameObject.Find("Banshee"));
@@ -248,10 +252,11 @@ public class Life
 	[Fact]
 	public void EachRunIsCountedAndLoggedInTheDaysLogFile()
 	{
+		Engine.Reset();
 		string data = Directory.CreateTempSubdirectory().FullName;
 		for (int run = 1; run <= 2; run++)
 		{
-			Engine.Reset();
+			if (run == 2) Engine.Reset();
 			Application.platform = RuntimePlatform.Android;
 			Application.persistentDataPath = data;
 			Scene.With<Analytiks>("Analytics");

@@ -17,6 +17,7 @@ public class Round
 	[Fact]
 	public void ARoundStartsAndAFindScoresPointsTimeLevelAndDarkness()
 	{
+		Engine.Reset();
 		GameControl game = Scene.Round();
 		Engine.Frame();
 		Assert.Equal(0, GUISettingss.score);
@@ -37,6 +38,7 @@ public class Round
 	[Fact]
 	public void ClicksCostOneNeverBelowZeroAndSelectPicksLikeAClick()
 	{
+		Engine.Reset();
 		GameControl game = Scene.Round(2);
 		Engine.Run(1);
 		Scene.Click(new Vector3(5, 700, 0));
@@ -64,6 +66,7 @@ public class Round
 	[Fact]
 	public void RelaxModeStopsTheClockAndTimeOutEndsTheRound()
 	{
+		Engine.Reset();
 		GameControl game = Scene.Round();
 		GUISettingss.relaxMode = true;
 		Engine.Run(2);
@@ -78,6 +81,7 @@ public class Round
 	[Fact]
 	public void TheTrialEndsTheRoundAfterTheFifthFind()
 	{
+		Engine.Reset();
 		GameControl game = Scene.Round();
 		Engine.Run(1);
 		for (int i = 0; i < 4; i++) FindOne();
@@ -94,6 +98,7 @@ public class Round
 	[Fact]
 	public void AnUnlockedRoundWinsTenFindsAndKoinsAreRefusedByAnAbsentLicenceServer()
 	{
+		Engine.Reset();
 		GameControl game = Scene.Round();
 		GUIAbout.unlocked = true;
 		Engine.Run(1);
@@ -104,6 +109,7 @@ public class Round
 		Engine.Run(3);
 		Assert.Equal("Scores", Application.loadedLevelName);
 
+		Engine.Reset();
 		Scene.Round();
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
@@ -119,6 +125,7 @@ public class Round
 	[Fact]
 	public void ZoomFlipsOnceAHoldAndByItsButton()
 	{
+		Engine.Reset();
 		GameControl game = Scene.Round();
 		Input.SetAxis("Zoom", 1);
 		Engine.Frame();
@@ -136,7 +143,6 @@ public class Round
 
 	static GameGUI Hud()
 	{
-		Engine.Reset();
 		FlareControl.gun = false; FlareControl.rounds = 0; GUISettingss.relaxMode = false;
 		GameGUI hud = Scene.With<GameGUI>("HUD");
 		hud.gunOff = Scene.Texture("GunOff"); hud.flares = new[] { Scene.Texture("Rounds0") }; hud.timerGrey = Scene.Texture("TimerGrey");
@@ -154,6 +160,7 @@ public class Round
 	[Fact]
 	public void TheHudShowsTheRoundTheDialAndTheGuideUntilAKey()
 	{
+		Engine.Reset();
 		Hud();
 		Engine.Frame();
 		Assert.Equal(new[] { "10 - Lantern", "Score: 7", "GunOff", "Rounds0", "TimerGrey", "ZoomPlus", "Guide", "How to play" }, Texts().Distinct().Where(t => t != "").Take(8));
@@ -172,6 +179,7 @@ public class Round
 	[Fact]
 	public void TheHudHidesTheScoreInRelaxModeShowsTimeoutAndScalesDown()
 	{
+		Engine.Reset();
 		Hud();
 		GUISettingss.relaxMode = true;
 		GameControl.findcount = 0; GameControl.gameTime = 0;
@@ -189,6 +197,7 @@ public class RoomObjects
 	[Fact]
 	public void TheObjectToFindFliesAwayAndPickupsGiveGunRoundAndFlashlight()
 	{
+		Engine.Reset();
 		GameControl game = Scene.Round(1);
 		Scene.Findable("FlareGun", new Vector3(-1, 1, 5));
 		Scene.Findable("FlareRound", new Vector3(0, 1, 5));
@@ -225,6 +234,7 @@ public class RoomObjects
 	[Fact]
 	public void OnBeginnerTheFlashlightIsFoundByItself()
 	{
+		Engine.Reset();
 		Scene.Round(0);
 		Scene.Findable("FlashLight", new Vector3(1, 1, 5));
 		Engine.Run(0.1f);
@@ -284,7 +294,6 @@ public class Devices
 {
 	static FlareControl Gun()
 	{
-		Engine.Reset();
 		GUISettingss.score = 50; GameGUI.buttonsize = 200; FlareControl.firing = false;
 		GameControl.toFind = "Lantern";
 		Scene.Make("Lantern", new Vector3(0, 0, 8));
@@ -306,6 +315,7 @@ public class Devices
 	[Fact]
 	public void AFlareFliesToTheObjectAndTheGunFiresAndLowers()
 	{
+		Engine.Reset();
 		FlareControl control = Gun();
 		Input.SetAxis("Flare", 1);
 		Engine.Frame();
@@ -333,6 +343,7 @@ public class Devices
 	[Fact]
 	public void NoFlareWithoutGunOrRoundsOrAfterTheGame()
 	{
+		Engine.Reset();
 		Gun();
 		FlareControl.gun = false;
 		Input.SetAxis("Flare", 1);
@@ -362,7 +373,6 @@ public class Devices
 
 	static Transform Flashlight()
 	{
-		Engine.Reset();
 		GUISettingss.score = 0;
 		Transform flashlight = Scene.Make("Torch", new Vector3(-0.166f, -0.3f, 0.5f), Scene.Camera().transform).transform;
 		flashlight.localEulerAngles = new Vector3(300, 0, 0);
@@ -372,6 +382,7 @@ public class Devices
 	[Fact]
 	public void SwitchesTurnLightsScoreOnceAndRaiseOrLowerTheFlashlight()
 	{
+		Engine.Reset();
 		GUISettingss.selectionLevel = 1;
 		Transform torch = Flashlight();
 		SwitchControl a = Switch("Switch1", -1, torch), b = Switch("Switch2", 1, torch);
@@ -403,6 +414,7 @@ public class Devices
 	[Fact]
 	public void OnAdvancedOnlyTheLeverMoves()
 	{
+		Engine.Reset();
 		GUISettingss.selectionLevel = 2;
 		SwitchControl s = Switch("Switch1", 0, Flashlight());
 		Engine.Frame();

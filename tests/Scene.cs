@@ -35,7 +35,6 @@ static class Scene
 	// The round's control with its sounds and ten objects in a row in front of a camera at the origin.
 	public static GameControl Round(int level = 0)
 	{
-		Engine.Reset();
 		GUISettingss.selectionLevel = level; GUISettingss.relaxMode = false; GUISettingss.volumeFX = 1;
 		GUIAbout.unlocked = false; GUIAbout.koins = 0;
 		SwitchControl.lightsOn = 0; SwitchControl.flfound = false;
