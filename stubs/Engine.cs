@@ -20,6 +20,9 @@ namespace UnityEngine
         static GameObject mouseTarget;
         static readonly HashSet<GameObject> seen = new HashSet<GameObject>();
 
+        // Under Unity's runtime the Personal folder is the home folder; .NET on Linux reads it from XDG_DOCUMENTS_DIR.
+        static Engine() => Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
+
         static IEnumerable<MonoBehaviour> Behaviours() => objects.ToArray()
             .Where(o => !o.destroyed && o.activeInHierarchy)
             .SelectMany(o => o.components.ToArray()).OfType<MonoBehaviour>();

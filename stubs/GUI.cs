@@ -52,6 +52,8 @@ namespace UnityEngine
             drawn.Add(new GUIDrawn { kind = kind, rect = screen, text = text, value = value, angle = angle });
             Vector2 mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
             clickAt = new Vector2((mouse.x - screen.x) / screen.width, (mouse.y - screen.y) / screen.height);
+            // A label, a box or a texture takes no click.
+            if (kind == "Label" || kind == "Box" || kind == "DrawTexture") return false;
             if (clickTaken || !Input.GetMouseButtonDown(0) || !screen.Contains(mouse)) return false;
             return clickTaken = true;
         }

@@ -113,7 +113,8 @@ public class View
 		float heading = neck.eulerAngles.y;
 		Input.SetTouches(Finger(0, TouchPhase.Stationary, stick), Finger(1, TouchPhase.Moved, bucketAt, new Vector2(10, 0)));
 		Engine.Run(1);
-		Assert.Equal((heading + 10) % 360, neck.eulerAngles.y, 0);
+		// 49 frames: in the first, the neck turns before the controls read the slide.
+		Assert.Equal(9.8f, (neck.eulerAngles.y - heading + 360) % 360, 1);
 		Input.SetTouches(Finger(0, TouchPhase.Stationary, stick), Finger(1, TouchPhase.Ended, bucketAt));
 		Engine.Frame();
 
