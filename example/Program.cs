@@ -60,13 +60,36 @@ static class Program
         settings.skinFlags = Enumerable.Range(0, 12).Select(i => new GUISkin { name = LanguageManager.langNames[i] }).ToArray();
     }
 
+    static Vector3 Ring(double degrees, float radius, float y) =>
+        new Vector3((float)Math.Sin(degrees * Math.PI / 180) * radius, y, (float)Math.Cos(degrees * Math.PI / 180) * radius);
+
+    // A part that a click or a ray reaches: a collider where it stands, and its sound where it has one.
+    static GameObject Solid(string name, Vector3 position, float radius, string sound = null)
+    {
+        GameObject o = Make(name, position);
+        o.AddComponent<SphereCollider>().radius = radius;
+        if (sound != null) o.AddComponent<AudioSource>().clip = Clip(sound);
+        return o;
+    }
+
+    static GameObject Body(string name, Vector3 position)
+    {
+        GameObject o = Solid(name, position, 0.3f, "hit");
+        o.AddComponent<Rigidbody>();
+        o.AddComponent<ObjectControl>();
+        return o;
+    }
+
     static void Room()
     {
         GameObject neck = Make("Neck", new Vector3(0, 1.5f, 0));
         neck.AddComponent<CameraNeck>();
         GameObject head = Make("Head", Vector3.zero, neck.transform);
         head.AddComponent<CameraHead>();
-        Make("Camera", Vector3.zero, head.transform).AddComponent<Camera>();
+        GameObject camera = Make("Camera", Vector3.zero, head.transform);
+        camera.AddComponent<Camera>();
+        Animation cameraHit = camera.AddComponent<Animation>();
+        cameraHit.clip = new AnimationClip { name = "CameraHit" };
 
         GameObject control = Make("GameControl", Vector3.zero);
         control.AddComponent<AudioSource>();
@@ -74,19 +97,26 @@ static class Program
         game.fixedLength = 4;
         foreach (var field in typeof(GameControl).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
             field.SetValue(game, Clip(field.Name));
-        string[] names = { "Lantern", "Bucket", "Pitchfork", "Saddle", "Horseshoe", "Basket", "Rake", "Kettle", "Rope", "Shovel", "FlareGun", "FlareRound" };
+        string[] names = { "Lantern", "Bucket", "Pitchfork", "Saddle", "Horseshoe", "Basket", "Rake", "Kettle", "Rope", "Shovel", "FlareGun", "FlareRound", "FlashLight" };
         List<GameObject> findable = new List<GameObject>();
         for (int i = 0; i < names.Length; i++)
         {
-            double angle = i * Math.PI * 2 / names.Length;
-            GameObject o = Make(names[i], new Vector3((float)Math.Sin(angle) * 3, 1.2f, (float)Math.Cos(angle) * 3));
-            o.AddComponent<SphereCollider>().radius = 0.3f;
-            o.AddComponent<AudioSource>().clip = Clip("hit");
-            o.AddComponent<Rigidbody>();
-            o.AddComponent<ObjectControl>();
-            if (i < 10) findable.Add(o);
+            double angle = i * 360.0 / names.Length;
+            GameObject o = Body(names[i], Ring(angle, 3, 1.2f));
+            if (i >= 10) continue;
+            findable.Add(o);
+            // The presets: a turn further round, nearer and lower with each.
+            FixedPlacement preset = o.AddComponent<FixedPlacement>();
+            preset.poss = Enumerable.Range(0, game.fixedLength).Select(k => Ring(angle + k * 30, 3 - 0.3f * k, 1.2f - 0.2f * k)).ToArray();
+            preset.rots = Enumerable.Range(0, game.fixedLength).Select(k => Quaternion.Euler(0, k * 90, 0)).ToArray();
         }
         game.objs = findable.ToArray();
+        Body("Broom", Ring(135, 2, 0.5f));
+        GameObject candle = Body("Candle 1", Ring(315, 2, 0.8f));
+        candle.AddComponent<MeshRenderer>();
+        Light flame = Make("Candle Light", new Vector3(0, 0.2f, 0), candle.transform).AddComponent<Light>();
+        CandleLight flicker = flame.gameObject.AddComponent<CandleLight>();
+        flicker.minIntensity = 0.5f; flicker.maxIntensity = 1.5f; flicker.perlinX = 0.3f;
 
         GameGUI hud = control.AddComponent<GameGUI>();
         hud.gunOff = Texture("GunOff"); hud.gunOn = Texture("GunOn");
@@ -103,8 +133,88 @@ static class Program
         FlareControl flares = flare.AddComponent<FlareControl>();
         flares.head = head.transform;
         flares.flaregun = Make("Gun", new Vector3(0.2f, -0.2f, 0.4f), head.transform).transform;
-        flares.flaregun.localEulerAngles = new Vector3(300, 0, 0);
+        flares.flaregun.localEulerAngles = new Vector3(334, 180, 0);
         flares.hammer = Make("Hammer", Vector3.zero, flares.flaregun).transform;
+
+        // The flashlight that the head holds, lowered until it is found, with its two lights off.
+        Transform torch = Make("Torch", new Vector3(-0.166f, -0.418f, 0.506f), head.transform).transform;
+        torch.localEulerAngles = new Vector3(334.231f, 183, 0.222f);
+        GameObject torchLight = Make("Torch Light", Vector3.zero, torch);
+        Light[] lights = { null, null, torchLight.AddComponent<Light>(), Make("Torch Glow", Vector3.zero, torchLight.transform).AddComponent<Light>() };
+        torchLight.SetActive(false);
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject lamp = Make(i == 0 ? "Lamp" : "Lamp 2", Ring(45 + 180 * i, 2.5f, 2.6f));
+            SwitchControl light = Solid("Switch" + (i + 1), Ring(45 + 180 * i, 2.5f, 1.8f), 0.15f).AddComponent<SwitchControl>();
+            light.myLight = lights[i] = lamp.AddComponent<Light>();
+            light.lampRenderer = lamp.AddComponent<MeshRenderer>();
+            light.lampOn = new Material { name = "Lamp On" };
+            light.lampOff = light.lampRenderer.material = new Material { name = "Lamp Off" };
+            light.stick = Make("Lever " + (i + 1), Vector3.zero, light.transform).transform;
+            light.flashlight = torch;
+            light.flLight = torchLight;
+        }
+        GameObject.Find("Lamp").AddComponent<BounceLight>();
+
+        Solid("Puerta 1", Ring(90, 4.5f, 1.9f), 0.5f, "door").AddComponent<AnimateDoor>();
+        Solid("Puerta 3", Ring(180, 4.5f, 1.9f), 0.5f, "door").AddComponent<AnimateDoor>().xaxis = true;
+        Solid("Cell Door", Ring(270, 4.5f, 1.9f), 0.5f, "cell door").AddComponent<AnimateCellDoor>();
+
+        GameObject ghost = Make("Ghost", new Vector3(0, 0, -4), camera.transform);
+        ghost.AddComponent<AudioSource>().clip = Clip("ghost");
+        GhostControl scare = ghost.AddComponent<GhostControl>();
+        scare.anim = ghost.AddComponent<Animation>();
+        scare.anim.clip = new AnimationClip { name = "idle" };
+        scare.scareSound = Clip("scare");
+        scare.camerAnim = cameraHit;
+
+        // The banshee stands on the floor: its collider reaches from its feet to the point above them that it looks from.
+        GameObject banshee = Solid("Banshee", Ring(20, 5, 0), 0.9f, "scream");
+        banshee.GetComponent<SphereCollider>().center = new Vector3(0, 0.8f, 0);
+        BansheeControl scream = banshee.AddComponent<BansheeControl>();
+        scream.anim = banshee.AddComponent<Animation>();
+        scream.anim.clip = new AnimationClip { name = "idle" };
+        scream.bansheRenderer = banshee.AddComponent<SkinnedMeshRenderer>();
+        scream.matoff = scream.bansheRenderer.material = new Material { name = "Banshee Dark" };
+        scream.maton = new Material { name = "Banshee Lit" };
+        FixedPlacement stands = banshee.AddComponent<FixedPlacement>();
+        stands.banshee = true;
+        stands.poss = new[] { 20, 110, 200, 290 }.Select(a => Ring(a, 5, 0)).ToArray();
+        stands.rots = stands.poss.Select(p => Quaternion.identity).ToArray();
+
+        GameObject ambient = Make("Ambient", new Vector3(4, 2, 0));
+        ambient.AddComponent<AudioSource>();
+        ambient.AddComponent<RandomSounds>().sounds = new[] { Clip("wind"), Clip("creak") };
+
+        FasterRender quality = control.AddComponent<FasterRender>();
+        quality.lamp1 = lights[0]; quality.lamp2 = lights[1]; quality.flight1 = lights[2]; quality.flight2 = lights[3];
+        quality.dust = Make("Dust", new Vector3(0, 1.5f, 0));
+        quality.dust.AddComponent<ParticleSystem>();
+        quality.vlr = camera.AddComponent<VolumetricLightRenderer>();
+
+        GameObject touch = Make("Touch Controls", Vector3.zero);
+        touch.AddComponent<AudioSource>();
+        MobileControls stick = touch.AddComponent<MobileControls>();
+        stick.stickBase = Texture("StickBase"); stick.stickHead = Texture("StickHead");
+        stick.skinRest = new GUISkin();
+        stick.clickSound = Clip("click");
+    }
+
+    static string V(Vector3 v) => $"{v.x:0.00} {v.y:0.00} {v.z:0.00}";
+
+    // Where an object stands, whether its light is on, the clip its sound plays and its body's velocity.
+    static void Where(string name)
+    {
+        GameObject o = GameObject.Find(name);
+        if (o == null) { Console.WriteLine(name + " is not here"); return; }
+        string line = name + ": position " + V(o.transform.position) + ", rotation " + V(o.transform.eulerAngles);
+        Light light = o.GetComponent<Light>();
+        if (light != null) line += ", light " + (light.enabled ? "on " : "off ") + light.intensity.ToString("0.00");
+        AudioSource sound = o.GetComponent<AudioSource>();
+        if (sound != null && sound.isPlaying) line += ", playing " + sound.clip.name;
+        Rigidbody body = o.GetComponent<Rigidbody>();
+        if (body != null) line += ", velocity " + V(body.velocity);
+        Console.WriteLine(line);
     }
 
     static void Show()
@@ -163,6 +273,25 @@ static class Program
                         Console.WriteLine(rest + " is not in view");
                     else
                         Click(new Vector3(p.x, p.y, 0));
+                    break;
+                case "where": Where(rest); break;
+                case "drag":
+                    float[] at = words.Skip(1).Select(float.Parse).ToArray();
+                    Input.SetMouseButton(0, true);
+                    for (int step = 0; step <= 5; step++)
+                    {
+                        Input.mousePosition = Vector3.Lerp(new Vector3(at[0], at[1], 0), new Vector3(at[2], at[3], 0), step / 5f);
+                        Engine.Frame();
+                    }
+                    Input.SetMouseButton(0, false);
+                    Engine.Frame();
+                    break;
+                case "hit":
+                    // The host's physics: the object struck at that speed, then resting on what it hit.
+                    GameObject struck = GameObject.Find(string.Join(" ", words.Skip(1).SkipLast(1)));
+                    if (struck == null) { Console.WriteLine(string.Join(" ", words.Skip(1).SkipLast(1)) + " is not here"); break; }
+                    struck.SendMessage("OnCollisionEnter", new Collision(Vector3.up * float.Parse(words.Last())));
+                    struck.SendMessage("OnCollisionStay");
                     break;
                 default: Console.WriteLine("unknown input: " + line); break;
             }
