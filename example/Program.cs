@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 static class Program
 {
@@ -19,7 +18,7 @@ static class Program
         return o;
     }
 
-    static List<GameObject> Intro()
+    static void Intro()
     {
         GameObject sound = Make("Intro", Vector3.zero);
         sound.AddComponent<AudioSource>().clip = Clip("intro");
@@ -51,7 +50,6 @@ static class Program
         Animation anim = goggles.AddComponent<Animation>();
         anim.clip = new AnimationClip { name = "Goggles" };
         goggles.AddComponent<AnimateGoggles>().anim = anim;
-        return new List<GameObject> { sound, target, companyLogo, gameLogo, camera, goggles };
     }
 
     static void Settings()
@@ -238,14 +236,21 @@ static class Program
         Engine.Frame();
     }
 
+    // What a level load does: the scene that runs goes, the game's statics stay, and the named one is built.
+    static void Load(string scene)
+    {
+        Engine.Unload();
+        if (scene == "settings") Settings(); else Room();
+        Engine.Frame();
+    }
+
     static void Main(string[] args)
     {
-        List<GameObject> intro = Intro();
+        if (args.Length > 1) Application.platform = Enum.Parse<RuntimePlatform>(args[1]);
+        Intro();
         Engine.Run(5);
-        foreach (GameObject o in intro) Object.Destroy(o);
-        Engine.Frame();
-        if (args.Length > 0 && args[0] == "settings") Settings(); else Room();
-        Engine.Frame();
+        Load(args.Length > 0 ? args[0] : "room");
+        Dictionary<int, Touch> fingers = new Dictionary<int, Touch>();
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -292,6 +297,29 @@ static class Program
                     if (struck == null) { Console.WriteLine(string.Join(" ", words.Skip(1).SkipLast(1)) + " is not here"); break; }
                     struck.SendMessage("OnCollisionEnter", new Collision(Vector3.up * float.Parse(words.Last())));
                     struck.SendMessage("OnCollisionStay");
+                    break;
+                case "load": Load(rest); break;
+                case "touch" or "lift":
+                    // A finger goes down (Began) or moves (Moved) where it is down, or lifts (Ended), for one frame.
+                    int id = int.Parse(words[1]);
+                    bool down = fingers.TryGetValue(id, out Touch finger);
+                    if (words[0] == "lift" && !down) break;
+                    finger.fingerId = id;
+                    finger.phase = words[0] == "lift" ? TouchPhase.Ended : down ? TouchPhase.Moved : TouchPhase.Began;
+                    if (words[0] == "touch")
+                    {
+                        Vector2 to = new Vector2(float.Parse(words[2]), float.Parse(words[3]));
+                        finger.deltaPosition = down ? to - finger.position : Vector2.zero;
+                        finger.position = to;
+                    }
+                    fingers[id] = finger;
+                    Input.SetTouches(fingers.Values.ToArray());
+                    Engine.Frame();
+                    // Then the fingers stay down, still, until they move or lift.
+                    foreach (Touch held in fingers.Values.ToArray())
+                        if (held.phase == TouchPhase.Ended) fingers.Remove(held.fingerId);
+                        else fingers[held.fingerId] = new Touch { fingerId = held.fingerId, phase = TouchPhase.Stationary, position = held.position };
+                    Input.SetTouches(fingers.Values.ToArray());
                     break;
                 default: Console.WriteLine("unknown input: " + line); break;
             }

@@ -106,11 +106,17 @@ namespace UnityEngine
             while (Time.time < end) Frame(deltaTime);
         }
 
-        public static void Reset()
+        // What a level load does: every GameObject goes at once, with its coroutines; all else stays.
+        public static void Unload()
         {
             foreach (GameObject o in objects) Remove(o);
             objects.Clear(); coroutines.Clear(); toDestroy.Clear(); timedDestroy.Clear(); seen.Clear();
             mouseTarget = null;
+        }
+
+        public static void Reset()
+        {
+            Unload();
             frameCount = 0;
             Time.time = 0; Time.deltaTime = 0;
             Input.Reset();
