@@ -138,19 +138,20 @@ static class Program
         Transform torch = Make("Torch", new Vector3(-0.166f, -0.418f, 0.506f), head.transform).transform;
         torch.localEulerAngles = new Vector3(334.231f, 183, 0.222f);
         GameObject torchLight = Make("Torch Light", Vector3.zero, torch);
+        // The four lights that Faster Render reaches: the two lamps (set below), then the flashlight's two.
         Light[] lights = { null, null, torchLight.AddComponent<Light>(), Make("Torch Glow", Vector3.zero, torchLight.transform).AddComponent<Light>() };
         torchLight.SetActive(false);
         for (int i = 0; i < 2; i++)
         {
             GameObject lamp = Make(i == 0 ? "Lamp" : "Lamp 2", Ring(45 + 180 * i, 2.5f, 2.6f));
-            SwitchControl light = Solid("Switch" + (i + 1), Ring(45 + 180 * i, 2.5f, 1.8f), 0.15f).AddComponent<SwitchControl>();
-            light.myLight = lights[i] = lamp.AddComponent<Light>();
-            light.lampRenderer = lamp.AddComponent<MeshRenderer>();
-            light.lampOn = new Material { name = "Lamp On" };
-            light.lampOff = light.lampRenderer.material = new Material { name = "Lamp Off" };
-            light.stick = Make("Lever " + (i + 1), Vector3.zero, light.transform).transform;
-            light.flashlight = torch;
-            light.flLight = torchLight;
+            SwitchControl lightSwitch = Solid("Switch" + (i + 1), Ring(45 + 180 * i, 2.5f, 1.8f), 0.15f).AddComponent<SwitchControl>();
+            lightSwitch.myLight = lights[i] = lamp.AddComponent<Light>();
+            lightSwitch.lampRenderer = lamp.AddComponent<MeshRenderer>();
+            lightSwitch.lampOn = new Material { name = "Lamp On" };
+            lightSwitch.lampOff = lightSwitch.lampRenderer.material = new Material { name = "Lamp Off" };
+            lightSwitch.stick = Make("Lever " + (i + 1), Vector3.zero, lightSwitch.transform).transform;
+            lightSwitch.flashlight = torch;
+            lightSwitch.flLight = torchLight;
         }
         GameObject.Find("Lamp").AddComponent<BounceLight>();
 
