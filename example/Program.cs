@@ -294,8 +294,9 @@ static class Program
                     break;
                 case "hit":
                     // The host's physics: the object struck at that speed, then resting on what it hit.
-                    GameObject struck = GameObject.Find(string.Join(" ", words.Skip(1).SkipLast(1)));
-                    if (struck == null) { Console.WriteLine(string.Join(" ", words.Skip(1).SkipLast(1)) + " is not here"); break; }
+                    string struckName = string.Join(" ", words.Skip(1).SkipLast(1));
+                    GameObject struck = GameObject.Find(struckName);
+                    if (struck == null) { Console.WriteLine(struckName + " is not here"); break; }
                     struck.SendMessage("OnCollisionEnter", new Collision(Vector3.up * float.Parse(words.Last())));
                     struck.SendMessage("OnCollisionStay");
                     break;
