@@ -96,12 +96,19 @@ static class Program
         foreach (var field in typeof(GameControl).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
             field.SetValue(game, Clip(field.Name));
         string[] names = { "Lantern", "Bucket", "Pitchfork", "Saddle", "Horseshoe", "Basket", "Rake", "Kettle", "Rope", "Shovel", "FlareGun", "FlareRound", "FlashLight" };
-        List<GameObject> findable = new List<GameObject>();
+        List<GameObject> findable = new List<GameObject>(), pickups = new List<GameObject>();
+        List<Transform> spots = new List<Transform>();
         for (int i = 0; i < names.Length; i++)
         {
             double angle = i * 360.0 / names.Length;
-            GameObject o = Body(names[i], Ring(angle, 3, 1.2f));
-            if (i >= 10) continue;
+            // The gun, the round and the flashlight lie on a shelf, over the others' heads.
+            GameObject o = Body(names[i], Ring(angle, 3, i < 10 ? 1.2f : 2));
+            if (i >= 10)
+            {
+                pickups.Add(o);
+                spots.Add(Make("Spot " + (i - 9), o.transform.position).transform);
+                continue;
+            }
             findable.Add(o);
             // The presets: a turn further round, nearer and lower with each.
             FixedPlacement preset = o.AddComponent<FixedPlacement>();
@@ -109,8 +116,12 @@ static class Program
             preset.rots = Enumerable.Range(0, game.fixedLength).Select(k => Quaternion.Euler(0, k * 90, 0)).ToArray();
         }
         game.objs = findable.ToArray();
-        Body("Broom", Ring(135, 2, 0.5f));
-        GameObject candle = Body("Candle 1", Ring(315, 2, 0.8f));
+        RandomPlacement shuffle = control.AddComponent<RandomPlacement>();
+        shuffle.objs = pickups.ToArray();
+        shuffle.poss = spots.ToArray();
+        // Low, and turned from the others, so that no click on a findable or a pickup meets the broom or the candle.
+        Body("Broom", Ring(75, 2, 0.5f));
+        GameObject candle = Body("Candle 1", Ring(10, 2, 0.8f));
         candle.AddComponent<MeshRenderer>();
         Light flame = Make("Candle Light", new Vector3(0, 0.2f, 0), candle.transform).AddComponent<Light>();
         CandleLight flicker = flame.gameObject.AddComponent<CandleLight>();
@@ -126,8 +137,10 @@ static class Program
 
         GameObject flare = Make("Flare", Vector3.zero);
         flare.AddComponent<AudioSource>().clip = Clip("flare");
-        flare.AddComponent<ParticleSystem>();
-        flare.AddComponent<Light>();
+        // Its sparks and light are off until a shot.
+        ParticleSystem.EmissionModule sparks = flare.AddComponent<ParticleSystem>().emission;
+        sparks.enabled = false;
+        flare.AddComponent<Light>().enabled = false;
         FlareControl flares = flare.AddComponent<FlareControl>();
         flares.head = head.transform;
         flares.flaregun = Make("Gun", new Vector3(0.2f, -0.2f, 0.4f), head.transform).transform;
@@ -168,7 +181,8 @@ static class Program
         scare.camerAnim = cameraHit;
 
         // The banshee stands on the floor: its collider reaches from its feet to the point above them that it looks from.
-        GameObject banshee = Solid("Banshee", Ring(20, 5, 0), 0.9f, "scream");
+        // It waits below the room, where no view sees it, until its preset places it where no body hides its head.
+        GameObject banshee = Solid("Banshee", new Vector3(0, -5, 0), 0.9f, "scream");
         banshee.GetComponent<SphereCollider>().center = new Vector3(0, 0.8f, 0);
         BansheeControl scream = banshee.AddComponent<BansheeControl>();
         scream.anim = banshee.AddComponent<Animation>();
@@ -178,7 +192,7 @@ static class Program
         scream.maton = new Material { name = "Banshee Lit" };
         FixedPlacement stands = banshee.AddComponent<FixedPlacement>();
         stands.banshee = true;
-        stands.poss = new[] { 20, 110, 200, 290 }.Select(a => Ring(a, 5, 0)).ToArray();
+        stands.poss = new[] { 45, 130, 240, 325 }.Select(a => Ring(a, 5, 0)).ToArray();
         stands.rots = stands.poss.Select(p => Quaternion.identity).ToArray();
 
         GameObject ambient = Make("Ambient", new Vector3(4, 2, 0));

@@ -104,7 +104,8 @@ namespace UnityEngine
             return a;
         }
 
-        static Quaternion Normalized(Quaternion q)
+        // A transform keeps its rotation at unit length, as under Unity.
+        internal static Quaternion Normalized(Quaternion q)
         {
             float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return m < 1e-6f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);

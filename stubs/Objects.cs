@@ -138,7 +138,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => parent == null ? localRotation : parent.rotation * localRotation;
-            set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
+            set => localRotation = Quaternion.Normalized(parent == null ? value : Quaternion.Inverse(parent.rotation) * value);
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
@@ -163,7 +163,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = Quaternion.Normalized(localRotation * Quaternion.Euler(eulers));
             else rotation = Quaternion.Euler(eulers) * rotation;
         }
 
