@@ -51,9 +51,10 @@ public class BansheeControl : MonoBehaviour
 	    Vector3 target = Camera.main.transform.position;
 	    target.y -= 1.1f;
 	    // dir is the full distance, not normalized, so the rush always takes about the same time
-	    // whatever the starting distance; it stops within 1.5 units of the target.
+	    // whatever the starting distance; it stops within 1.5 units of the target, or where a
+	    // long frame carried it past.
 	    Vector3 dir = target - transform.position;
-	    while ((transform.position - target).magnitude > 1.5f)
+	    while ((transform.position - target).magnitude > 1.5f && Vector3.Dot(target - transform.position, dir) > 0)
 	    {
 	      transform.position += dir * Time.deltaTime * 1;
 	      yield return null;

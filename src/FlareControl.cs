@@ -42,7 +42,7 @@ public class FlareControl : MonoBehaviour
 	
 	public void Update()
 	{
-		// Flare button sits in the top-right corner, one button size square.
+		// Flare button sits in the bottom-right corner (mouse Y counts up), one button size square.
 		flareRect = new Rect(Screen.width - GameGUI.buttonsize, 0, GameGUI.buttonsize, GameGUI.buttonsize);
 		
 		if (show)

@@ -84,7 +84,7 @@ public class GameControl : MonoBehaviour
 	{			
 		zoomRect= new Rect(0,0,GameGUI.buttonsize, GameGUI.buttonsize);
 		
-		if(findcount>0 && !GUISettingss.relaxMode){
+		if(findcount>0 && !GUISettingss.relaxMode && !playfinish){
 			gameTime-=Time.deltaTime;
 			objecttime+=Time.deltaTime;
 		}

@@ -87,7 +87,7 @@ public class GhostControl : MonoBehaviour
 			idletime=0;
 		}
 		
-		anim.CrossFade(clips[UnityEngine.Random.Range(1,8)]);
+		anim.CrossFade(clips[UnityEngine.Random.Range(1,9)]);
 		anim.CrossFadeQueued(clips[0]);		
 		
 		while((transform.position-target.position).magnitude>2){

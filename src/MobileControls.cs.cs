@@ -78,13 +78,13 @@ public class MobileControls : MonoBehaviour
 
                         // The dead zone is 30% of maxMove. moveX and moveY are only set here and
                         // cleared on release, so a direction stays latched until the finger lifts.
-                        if (deltaX > maxMove * 0.3f)
+                        if (deltaX > maxMove * tlum * 0.3f)
                             moveX = 1;
-                        if (deltaX < -maxMove * 0.3f)
+                        if (deltaX < -maxMove * tlum * 0.3f)
                             moveX = -1;
-                        if (deltaY > maxMove * 0.3f)
+                        if (deltaY > maxMove * tlum * 0.3f)
                             moveY = -1;
-                        if (deltaY < -maxMove * 0.3f)
+                        if (deltaY < -maxMove * tlum * 0.3f)
                             moveY = 1;
                     }
 

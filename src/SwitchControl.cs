@@ -94,6 +94,9 @@ public class SwitchControl : MonoBehaviour
         flLight.SetActive(true);
         while (true)
         {
+            // A switch that lights a second lamp meanwhile starts the lowering, which takes over.
+            if (lightsOn > 1)
+                yield break;
             // Euler x is read in 0..360, so values up to 180 mean the upward turn has passed zero.
             if (flashlight.localEulerAngles.x >= 360 || flashlight.localEulerAngles.x <= 180)
                 break;
@@ -108,7 +111,9 @@ public class SwitchControl : MonoBehaviour
     {
         while (true)
         {
-
+            // A switch that leaves one lamp or none lit meanwhile starts the raising, which takes over.
+            if (lightsOn < 2)
+                yield break;
             // Stops once x falls between 180 and 335, at least 25 degrees tilted.
             if (flashlight.localEulerAngles.x <= 335 && flashlight.localEulerAngles.x >= 180)
                 break;

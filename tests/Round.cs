@@ -406,6 +406,11 @@ public class Devices
 		Assert.Equal(new Vector3(4.231f, 183, 0.222f), torch.localEulerAngles);
 		Scene.Click(a.gameObject);
 		Scene.Click(b.gameObject);
+		Engine.Run(0.1f);
+		Scene.Click(b.gameObject);
+		Engine.Run(2);
+		Assert.Equal(new Vector3(4.231f, 183, 0.222f), torch.localEulerAngles);
+		Scene.Click(b.gameObject);
 		Engine.Run(2);
 		Assert.False(b.flLight.activeSelf);
 		Assert.InRange(torch.localEulerAngles.x, 180, 335);

@@ -129,6 +129,12 @@ public class View
 		Input.SetTouches();
 		Engine.Frame();
 		Assert.Equal(0, MobileControls.moveX + MobileControls.moveY);
+
+		Screen.SetResolution(2560, 1440, false);
+		controls.Start();
+		Input.SetTouches(Finger(0, TouchPhase.Began, new Vector2(340, 1160)));
+		Engine.Frame();
+		Assert.Equal(1, MobileControls.moveX);
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		PlayIntroSound.mobile = false;
 	}
