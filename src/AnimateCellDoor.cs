@@ -73,12 +73,4 @@ public class AnimateCellDoor : MonoBehaviour
 	    // Reset for the next play; Animate sets the volume again before playing.
 	    myAudio.volume = 1.0f;
 	  }
-
-	  public virtual void Main()
-	  {
-	  }
-
-	public AnimateCellDoor() {
-		wdt = 42f;
-	}
 }

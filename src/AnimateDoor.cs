@@ -12,7 +12,7 @@ public class AnimateDoor : MonoBehaviour
 
 	  private float orz;
 
-	  public  float wdt;
+	  public  float wdt = 0.8f;
 
 	  private AudioSource myAudio;
 
@@ -111,12 +111,4 @@ public class AnimateDoor : MonoBehaviour
 	    myAudio.Stop();
 	    myAudio.volume = 1.0f;
 	  }
-
-	  public virtual void Main()
-	  {
-	  }
-
-	public AnimateDoor() {
-		wdt = 0.8f;
-	}
 }

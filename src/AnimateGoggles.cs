@@ -19,8 +19,4 @@ public class AnimateGoggles : MonoBehaviour
 	      anim.Play();
 	    }
 	  }
-
-	  public virtual void Main()
-	  {
-	  }
 }

@@ -94,8 +94,4 @@ public class BansheeControl : MonoBehaviour
 	  {
 	    visible = false;
 	  }
-
-	  public virtual void Main()
-	  {
-	  }
 }

@@ -24,11 +24,4 @@ public class BounceLight : MonoBehaviour
 	    // The added quarter turn makes sin start at 1, so at time 0 the blend is 1, fully at qEnd.
 	    transform.rotation = Quaternion.Lerp(qStart, qEnd, (Mathf.Sin(startTime * 1.0f + (1.57079637f)) + 1.0f) / 2);
 	  }
-
-	  public virtual void Main()
-	  {
-	  }
-
-	public BounceLight() {
-	}
 }

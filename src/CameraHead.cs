@@ -89,8 +89,4 @@ public class CameraHead : MonoBehaviour
 	      }
 	    }
 	  }
-
-	  public virtual void Main()
-	  {
-	  }
 }
