@@ -31,7 +31,7 @@ public class AnimateCellDoor : MonoBehaviour
 	        transform.Rotate(Vector3.up * Time.deltaTime * -50.0f);
 	        // Closing turns Y downward past 0, so Unity reports it wrapped near 360; above 350
 	        // means it has passed zero, and it is snapped back to 0.
-	        if (!(transform.localEulerAngles.y <= 350.0f))
+	        if (transform.localEulerAngles.y > 350.0f)
 	        {
 	          transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, 0, transform.localEulerAngles.z);
 	          open = false;
@@ -48,7 +48,7 @@ public class AnimateCellDoor : MonoBehaviour
 	      {
 	        transform.Rotate(Vector3.up * Time.deltaTime * 50.0f);
 	        // Opening turns at 50 degrees per second, so the default wdt of 42 takes about 0.84 s.
-	        if (!(transform.localEulerAngles.y <= wdt))
+	        if (transform.localEulerAngles.y > wdt)
 	        {
 	          transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, wdt, transform.localEulerAngles.z);
 	          open = true;

@@ -47,7 +47,7 @@ public class AnimateDoor : MonoBehaviour
 	        if (xaxis)
 	        {
 	          transform.localPosition = new Vector3(transform.localPosition.x - Time.deltaTime * 2, transform.localPosition.y, transform.localPosition.z);
-	          if (!(transform.localPosition.x >= orx))
+	          if (transform.localPosition.x < orx)
 	          {
 	            transform.localPosition = new Vector3(orx, transform.localPosition.y, transform.localPosition.z);
 	            open = false;
@@ -56,7 +56,7 @@ public class AnimateDoor : MonoBehaviour
 	        else
 	        {
 	          transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z - Time.deltaTime * 2);
-	          if (!(transform.localPosition.z >= orz))
+	          if (transform.localPosition.z < orz)
 	          {
 	            transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, orz);
 	            open = false;
@@ -77,7 +77,7 @@ public class AnimateDoor : MonoBehaviour
 	          transform.localPosition = new Vector3(transform.localPosition.x + Time.deltaTime * 2, transform.localPosition.y, transform.localPosition.z);
 	          // With the default wdt of 0.8 at 2 units per second, opening takes about 0.4 s
 	          // before it snaps exactly to orx + wdt.
-	          if (!(transform.localPosition.x <= orx + wdt))
+	          if (transform.localPosition.x > orx + wdt)
 	          {
 	            transform.localPosition = new Vector3(orx + wdt, transform.localPosition.y, transform.localPosition.z);
 	            open = true;
@@ -86,7 +86,7 @@ public class AnimateDoor : MonoBehaviour
 	        else
 	        {
 	          transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z + Time.deltaTime * 2);
-	          if (!(transform.localPosition.z <= orz + wdt))
+	          if (transform.localPosition.z > orz + wdt)
 	          {
 	            transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, orz + wdt);
 	            open = true;

@@ -36,7 +36,7 @@ public class BansheeControl : MonoBehaviour
 	      Vector3 fwd = Camera.main.transform.TransformDirection(Vector3.forward) * 20;
 	      Vector3 dir = transform.position + new Vector3(0, 1.2f, 0) - Camera.main.transform.position;
 	      RaycastHit hit = new RaycastHit();
-	      if (Physics.Raycast(Camera.main.transform.position, dir, out hit) && hit.transform == transform && !(Vector3.Angle(fwd, dir) >= 25)) StartCoroutine(AnimateBanshee());
+	      if (Physics.Raycast(Camera.main.transform.position, dir, out hit) && hit.transform == transform && Vector3.Angle(fwd, dir) < 25) StartCoroutine(AnimateBanshee());
 	    }
 	  }
 
