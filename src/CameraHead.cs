@@ -40,13 +40,11 @@ public class CameraHead : MonoBehaviour
 	        // The lean is clamped to within one unit of centre on local X.
 	        if (transform.localPosition.x > 1.0f)
 	        {
-	          float to = 1.0f;
-	          transform.localPosition = new Vector3(to, transform.localPosition.y, transform.localPosition.z);
+	          transform.localPosition = new Vector3(1.0f, transform.localPosition.y, transform.localPosition.z);
 	        }
 	        if (transform.localPosition.x < -1.0f)
 	        {
-	          float to = -1.0f;
-	          transform.localPosition = new Vector3(to, transform.localPosition.y, transform.localPosition.z);
+	          transform.localPosition = new Vector3(-1.0f, transform.localPosition.y, transform.localPosition.z);
 	        }
 	      }
 	      else if (transform.localPosition.x > 0.01f || transform.localPosition.x < -0.01f)
@@ -64,13 +62,11 @@ public class CameraHead : MonoBehaviour
 	        transform.localPosition = new Vector3(x, transform.localPosition.y, transform.localPosition.z);
 	        if (transform.localPosition.x > 1.0f)
 	        {
-	          float to = 1.0f;
-	          transform.localPosition = new Vector3(to, transform.localPosition.y, transform.localPosition.z);
+	          transform.localPosition = new Vector3(1.0f, transform.localPosition.y, transform.localPosition.z);
 	        }
 	        if (transform.localPosition.x < -1.0f)
 	        {
-	          float to = -1.0f;
-	          transform.localPosition = new Vector3(to, transform.localPosition.y, transform.localPosition.z);
+	          transform.localPosition = new Vector3(-1.0f, transform.localPosition.y, transform.localPosition.z);
 	        }
 	      }
 	      else if (transform.localPosition.x > 0.01f || transform.localPosition.x < -0.01f)

@@ -48,24 +48,22 @@ public class CameraNeck : MonoBehaviour
 			if (Mathf.Abs(Input.GetAxis("Vertical Slide")) > 0.5)
 			{
 				float y = transform.position.y + Time.deltaTime * mult * Input.GetAxis("Vertical Slide");
-				Vector3 x = transform.position;
-				x.y = y;
-				transform.position = x;
+				Vector3 pos = transform.position;
+				pos.y = y;
+				transform.position = pos;
 				
 				if (transform.position.y > 2.5)
 				{
-					float y2 = 2.5f;
-					Vector3 x2 = transform.position;
-					x2.y = y2;
-					transform.position = x2;
+					Vector3 clamped = transform.position;
+					clamped.y = 2.5f;
+					transform.position = clamped;
 				}
 				
 				if (transform.position.y < 0.7f)
 				{
-					float y3 = 0.7f;
-					Vector3 x3 = transform.position;
-					x3.y = y3;
-					transform.position = x3;
+					Vector3 clamped = transform.position;
+					clamped.y = 0.7f;
+					transform.position = clamped;
 				}
 			}
 			else
@@ -74,7 +72,7 @@ public class CameraNeck : MonoBehaviour
 				if (transform.position.y > 1.51f || transform.position.y < 1.49f)
 				{
 					float y = Mathf.Lerp(transform.position.y, 1.5f, Time.deltaTime * 1);
-					Vector3 x = transform.position; x.y = y; transform.position = x;
+					Vector3 pos = transform.position; pos.y = y; transform.position = pos;
 				}
 			}
 		}
@@ -84,22 +82,20 @@ public class CameraNeck : MonoBehaviour
 			if (MobileControls.moveX != 0 || MobileControls.moveY != 0)
 			{
 				float y = transform.position.y + Time.deltaTime * MobileControls.moveY;
-				Vector3 x = transform.position; x.y = y; transform.position = x;
+				Vector3 pos = transform.position; pos.y = y; transform.position = pos;
 				
 				if (transform.position.y > 2.5)
 				{
-					float y2 = 2.5f;
-					Vector3 x2 = transform.position;
-					x2.y = y2;
-					transform.position = x2;
+					Vector3 clamped = transform.position;
+					clamped.y = 2.5f;
+					transform.position = clamped;
 				}
 				// Mobile allows a lower floor of 0.5 than the desktop 0.7.
 				if (transform.position.y < 0.5f)
 				{
-					float y3 = 0.5f;
-					Vector3 x3 = transform.position;
-					x3.y = y3;
-					transform.position = x3;
+					Vector3 clamped = transform.position;
+					clamped.y = 0.5f;
+					transform.position = clamped;
 				}
 			}
 			else
@@ -107,7 +103,7 @@ public class CameraNeck : MonoBehaviour
 				if (transform.position.y > 1.51f || transform.position.y < 1.49f)
 				{
 					float y = Mathf.Lerp(transform.position.y, 1.5f, Time.deltaTime * 1);
-					Vector3 x = transform.position; x.y = y; transform.position = x;
+					Vector3 pos = transform.position; pos.y = y; transform.position = pos;
 				}
 			}
 			

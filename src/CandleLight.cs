@@ -33,7 +33,7 @@ public class CandleLight : MonoBehaviour
 		myLight.intensity = minIntensity + (maxIntensity - minIntensity) * noise;
 		
 		// Lamp tint tracks intensity as a fraction of maxIntensity; maxIntensity must be nonzero.
-		float clr = 1f * myLight.intensity / maxIntensity;
+		float clr = myLight.intensity / maxIntensity;
 		lampMat.SetColor("_Color", new Color(clr, clr, clr));
 	}
 }

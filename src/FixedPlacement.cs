@@ -45,19 +45,17 @@ public class FixedPlacement : MonoBehaviour
 				ConfigurableJoint hj = (ConfigurableJoint) gameObject.GetComponent(typeof(ConfigurableJoint));
 				// Joint anchor is offset so the fixed ceiling point stays at 5.9 whatever preset
 				// height; e.g. y 4.0 gives anchor 1.9.
-				float y = 5.9f - transform.position.y;
-				Vector3 x = hj.anchor;
-				x.y = y;
-				hj.anchor = x;
+				Vector3 anchor = hj.anchor;
+				anchor.y = 5.9f - transform.position.y;
+				hj.anchor = anchor;
 			}
 			
 			if (gameObject.name == "Crane Hook")
 			{
 				HingeJoint hj = (HingeJoint) gameObject.GetComponent(typeof(HingeJoint));
-				float y = 6.3f - transform.position.y;
-				Vector3 x = hj.anchor;
-				x.y = y;
-				hj.anchor = x;
+				Vector3 anchor = hj.anchor;
+				anchor.y = 6.3f - transform.position.y;
+				hj.anchor = anchor;
 			}
 		}
 		else

@@ -75,9 +75,7 @@ public class FlareControl : MonoBehaviour
 			}
 		}
 		
-		bool mouseShot = Input.GetMouseButtonDown(0);
-		if (mouseShot) mouseShot = flareRect.Contains(Input.mousePosition);
-		shoot = mouseShot;
+		shoot = Input.GetMouseButtonDown(0) && flareRect.Contains(Input.mousePosition);
 		
 		// Needs a gun, rounds left and a live game; each shot costs 20 points, floored at 0.
 		if (Input.GetAxis("Flare") > 0.5 || shoot)

@@ -43,7 +43,7 @@ public class GUISettingss : MonoBehaviour
             // Below widthLimit, or on mobile, everything is drawn in a virtual canvas widthLimit
             // units wide and scaled down by Screen.width/widthLimit. A 640-pixel screen gets a
             // scale of 0.5, so a rect at x=1000 lands at pixel 500.
-            GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.AngleAxis(1f * 0, new Vector3(0, 1, 0)), new Vector3(1f * Screen.width / widthLimit, 1f * Screen.width / widthLimit, 1f));
+            GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.AngleAxis(0, new Vector3(0, 1, 0)), new Vector3(1f * Screen.width / widthLimit, 1f * Screen.width / widthLimit, 1f));
             maxwidth = widthLimit;
             // The height is scaled by the same factor to keep the aspect ratio. 640x360 with
             // widthLimit 1280 gives a canvas height of 720. This uses integer division, so

@@ -47,20 +47,20 @@ public class GameGUI : MonoBehaviour
 
         if (Screen.width < GUISettingss.widthLimit || PlayIntroSound.mobile)
         {
-            GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.AngleAxis(1f * 0, new Vector3(0, 1, 0)), new Vector3(1f * Screen.width / GUISettingss.widthLimit, 1f * Screen.width / GUISettingss.widthLimit, 1f));
+            GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.AngleAxis(0, new Vector3(0, 1, 0)), new Vector3(1f * Screen.width / GUISettingss.widthLimit, 1f * Screen.width / GUISettingss.widthLimit, 1f));
             maxwidth = GUISettingss.widthLimit;
             // The height is scaled with the same factor as the width, for example 1024x768 gives
             // 1280x960.
             maxheight = (Screen.height * GUISettingss.widthLimit) / Screen.width;
         }
 
-        string scoreShow = string.Empty + GameControl.findcount + " - " + LanguageManager.GetText(GameControl.toFind) + string.Empty;
+        string scoreShow = GameControl.findcount + " - " + LanguageManager.GetText(GameControl.toFind);
         // The order of checks matters. A timeout message replaces the all-found message when both
         // are true.
         if (GameControl.findcount == 0)
-            scoreShow = LanguageManager.GetText("Allfound") + string.Empty;
+            scoreShow = LanguageManager.GetText("Allfound");
         if (GameControl.gameTime == 0)
-            scoreShow = LanguageManager.GetText("Timeout") + string.Empty;
+            scoreShow = LanguageManager.GetText("Timeout");
 
         OutlineLabel(new Rect((maxwidth) * 0.5f - 300, maxheight - 150, 600, 80), scoreShow, orangeColor, 48);
 

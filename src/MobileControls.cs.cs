@@ -181,7 +181,7 @@ public class MobileControls : MonoBehaviour
 
             if (Screen.width < GUISettingss.widthLimit || PlayIntroSound.mobile)
             {
-                GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.AngleAxis(1f * 0, new Vector3(0, 1, 0)), new Vector3(1f * Screen.width / GUISettingss.widthLimit, 1f * Screen.width / GUISettingss.widthLimit, 1f));
+                GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.AngleAxis(0, new Vector3(0, 1, 0)), new Vector3(1f * Screen.width / GUISettingss.widthLimit, 1f * Screen.width / GUISettingss.widthLimit, 1f));
                 maxwidth = GUISettingss.widthLimit;
                 maxheight = (GUISettingss.widthLimit * Screen.height) / Screen.width;
             }

@@ -41,7 +41,6 @@ public class RandomCamera : MonoBehaviour
             marker.transform.position = path[i];
             markers[i] = marker.transform;
         }
-        var x = GetPathLength();
         // Dividing by path length keeps the travel rate near speed units per second whatever the
         // path's size.
         _speed = speed / GetPathLength();

@@ -52,16 +52,14 @@ public class SwitchControl : MonoBehaviour
         turnedOn = !turnedOn;
         if (turnedOn)
         {
-            int tempAngle = 45;
             Vector3 tempAngles = stick.localEulerAngles;
-            tempAngles.x = tempAngle;
+            tempAngles.x = 45;
             stick.localEulerAngles = tempAngles;
         }
         else
         {
-            int tempAngle = -45;
             Vector3 tempAngles = stick.localEulerAngles;
-            tempAngles.x = tempAngle;
+            tempAngles.x = -45;
             stick.localEulerAngles = tempAngles;
         }
         // On selection level 2 only the lever moves: no score, lamp or flashlight change.
