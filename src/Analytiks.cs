@@ -60,9 +60,9 @@ public partial class Analytiks : MonoBehaviour
 		{
 			// Windows logs sit beside the game data folder with backslash paths; CreateDirectory
 			// leaves an existing folder alone, so no check is needed.
-			string dig = Application.dataPath;
-			dig = dig.Replace("/", "\\");
-			logspath = dig + "\\Logs";
+			string dataPath = Application.dataPath;
+			dataPath = dataPath.Replace("/", "\\");
+			logspath = dataPath + "\\Logs";
 			separator = "\\";
 			Directory.CreateDirectory(logspath);
 		}

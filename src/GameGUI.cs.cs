@@ -70,25 +70,25 @@ public class GameGUI : MonoBehaviour
             OutlineLabel(new Rect((maxwidth) * 0.5f - 300, maxheight - 80, 600, 80), scoreShow, beigeColor, 40);
         }
 
-        int paddIterat = 200;
+        int iconSize = 200;
 
-        buttonsize = paddIterat;
+        buttonsize = iconSize;
         if (!FlareControl.gun)
-            GUI.Label(new Rect(maxwidth - paddIterat, maxheight - paddIterat, paddIterat, paddIterat), gunOff, string.Empty);
+            GUI.Label(new Rect(maxwidth - iconSize, maxheight - iconSize, iconSize, iconSize), gunOff, string.Empty);
         else
-            GUI.Label(new Rect(maxwidth - paddIterat, maxheight - paddIterat, paddIterat, paddIterat), gunOn, string.Empty);
+            GUI.Label(new Rect(maxwidth - iconSize, maxheight - iconSize, iconSize, iconSize), gunOn, string.Empty);
 
         // Rounds are drawn over the gun texture, so flares needs an entry for every possible value
         // of FlareControl.rounds.
-        GUI.Label(new Rect(maxwidth - paddIterat, maxheight - paddIterat, paddIterat, paddIterat), flares[FlareControl.rounds], string.Empty);
+        GUI.Label(new Rect(maxwidth - iconSize, maxheight - iconSize, iconSize, iconSize), flares[FlareControl.rounds], string.Empty);
 
-        GUI.Label(new Rect(0, maxheight - paddIterat, paddIterat, paddIterat), timerGrey, string.Empty);
+        GUI.Label(new Rect(0, maxheight - iconSize, iconSize, iconSize), timerGrey, string.Empty);
 
-        GUI.Label(new Rect(0, maxheight - paddIterat, paddIterat, paddIterat), timerRed, string.Empty);
+        GUI.Label(new Rect(0, maxheight - iconSize, iconSize, iconSize), timerRed, string.Empty);
 
         // RotateAroundPivot expects its pivot in screen pixels, not canvas units. For this reason,
         // in scaled mode the pivot at the dial centre is multiplied by the screen/canvas ratio.
-        Vector2 pivotMatrix = new Vector2();
+        Vector2 pivot = new Vector2();
 
         float ratio;
         if (Screen.width < GUISettingss.widthLimit || PlayIntroSound.mobile)
@@ -96,41 +96,41 @@ public class GameGUI : MonoBehaviour
             ratio = (1f * Screen.height / maxheight);
             // This is the button's real on-screen size in pixels, exposed for touch hit-testing
             // elsewhere.
-            buttonsize = (int)(paddIterat * ratio);
-            pivotMatrix = new Vector2((paddIterat * 0.5f) * ratio, Screen.height - ((paddIterat * 0.5f) * ratio));
+            buttonsize = (int)(iconSize * ratio);
+            pivot = new Vector2((iconSize * 0.5f) * ratio, Screen.height - ((iconSize * 0.5f) * ratio));
         }
         else
-            pivotMatrix = new Vector2(paddIterat * 0.5f, maxheight - (paddIterat * 0.5f));
+            pivot = new Vector2(iconSize * 0.5f, maxheight - (iconSize * 0.5f));
 
         Matrix4x4 oldMatrix = GUI.matrix;
         // This converts the remaining time to degrees of a full turn. With maxtime 300.1 and
         // gameTime 150, the result is about 179.9.
-        float prcTimer = (GameControl.gameTime * 360) / maxtime;
-        prcTimer %= 360f;
+        float timerAngle = (GameControl.gameTime * 360) / maxtime;
+        timerAngle %= 360f;
         try
         {
             // The +180 starts the dial half a turn round. The half shown switches from grey to red
-            // once prcTimer reaches 180.
-            GUIUtility.RotateAroundPivot(prcTimer + 180, pivotMatrix);
+            // once timerAngle reaches 180.
+            GUIUtility.RotateAroundPivot(timerAngle + 180, pivot);
         }
         catch (Exception)
         {
 
         }
 
-        if (prcTimer >= 180)
-            GUI.Label(new Rect(0, maxheight - paddIterat, paddIterat, paddIterat), timerRed, string.Empty);
+        if (timerAngle >= 180)
+            GUI.Label(new Rect(0, maxheight - iconSize, iconSize, iconSize), timerRed, string.Empty);
         else
-            GUI.Label(new Rect(0, maxheight - paddIterat, paddIterat, paddIterat), timerGrey, string.Empty);
+            GUI.Label(new Rect(0, maxheight - iconSize, iconSize, iconSize), timerGrey, string.Empty);
 
         // The matrix must be restored before anything else is drawn, otherwise the zoom icon and
         // the overlays would inherit the rotation.
         GUI.matrix = oldMatrix;
 
         if (GameControl.zoom)
-            GUI.Label(new Rect(0, maxheight - paddIterat, paddIterat, paddIterat), zoomMinus, string.Empty);
+            GUI.Label(new Rect(0, maxheight - iconSize, iconSize, iconSize), zoomMinus, string.Empty);
         else
-            GUI.Label(new Rect(0, maxheight - paddIterat, paddIterat, paddIterat), zoomPlus, string.Empty);
+            GUI.Label(new Rect(0, maxheight - iconSize, iconSize, iconSize), zoomPlus, string.Empty);
 
        if (showInst)
         {

@@ -16,7 +16,7 @@ public class MobileControls : MonoBehaviour
     int padTouchNum = -1, slideTouchNum = -1;
     Vector2 joyCenter;
     float maxMove;
-    float tlum;
+    float invScale;
     int maxwidth, maxheight;
     float deltaX, deltaY;
     public static int moveX, moveY;
@@ -33,7 +33,7 @@ public class MobileControls : MonoBehaviour
         float scalemat = 1f * Screen.width / GUISettingss.widthLimit;
         // This is the inverse of the GUI scale, used to convert the stick offset from pixels back
         // into canvas units for drawing.
-        tlum = 1 / scalemat;
+        invScale = 1 / scalemat;
 
         // The pad rect and the joystick centre are in screen pixels with a bottom-left origin,
         // matching Touch.position. They are computed once, so later changes in screen size are not
@@ -70,21 +70,21 @@ public class MobileControls : MonoBehaviour
                         padTouchNum = touch.fingerId;
                         Vector2 posDif = touch.position - joyCenter;
                         // The offset is limited to the stick radius. At scale 0.5 that radius is
-                        // 35 pixels, which becomes 70 canvas units after multiplying by tlum.
+                        // 35 pixels, which becomes 70 canvas units after multiplying by invScale.
                         posDif = Vector2.ClampMagnitude(posDif, maxMove);
-                        deltaX = posDif.x * tlum;
+                        deltaX = posDif.x * invScale;
                         // Screen Y grows upward but GUI Y grows downward, so the sign is flipped.
-                        deltaY = -posDif.y * tlum;
+                        deltaY = -posDif.y * invScale;
 
                         // The dead zone is 30% of maxMove. moveX and moveY are only set here and
                         // cleared on release, so a direction stays latched until the finger lifts.
-                        if (deltaX > maxMove * tlum * 0.3f)
+                        if (deltaX > maxMove * invScale * 0.3f)
                             moveX = 1;
-                        if (deltaX < -maxMove * tlum * 0.3f)
+                        if (deltaX < -maxMove * invScale * 0.3f)
                             moveX = -1;
-                        if (deltaY > maxMove * tlum * 0.3f)
+                        if (deltaY > maxMove * invScale * 0.3f)
                             moveY = -1;
-                        if (deltaY < -maxMove * tlum * 0.3f)
+                        if (deltaY < -maxMove * invScale * 0.3f)
                             moveY = 1;
                     }
 

@@ -73,18 +73,18 @@ public class RandomCamera : MonoBehaviour
         {
             // Explosion centre sits 0.1 behind the first logo in z, pushing the blocks away from
             // that offset.
-            Vector3 ForceDirection=quabetixLogo.position; ForceDirection.z=ForceDirection.z-0.1f;
+            Vector3 explosionCentre=quabetixLogo.position; explosionCentre.z=explosionCentre.z-0.1f;
             foreach(Transform tran in cubes){
                 tran.GetComponent<Rigidbody>().isKinematic = false;
                 tran.GetComponent<Rigidbody>().WakeUp();
                 // Force 200, radius 20, zero upward modifier; bodies must be non-kinematic and
                 // awake to react.
-                tran.GetComponent<Rigidbody>().AddExplosionForce(200, ForceDirection,20,0);    
+                tran.GetComponent<Rigidbody>().AddExplosionForce(200, explosionCentre,20,0);    
             }
             foreach(Transform tran in games){
                 tran.GetComponent<Rigidbody>().isKinematic = false;
                 tran.GetComponent<Rigidbody>().WakeUp();
-                tran.GetComponent<Rigidbody>().AddExplosionForce(200, ForceDirection,20,0);    
+                tran.GetComponent<Rigidbody>().AddExplosionForce(200, explosionCentre,20,0);    
             }
 			// Set so the explosion is applied only once.
 			godown=true;
