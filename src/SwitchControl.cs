@@ -20,11 +20,9 @@ public class SwitchControl : MonoBehaviour
     [NonSerialized]
     public static bool prevfound;
 
-    private bool turnedOn
-    = false;
+    private bool turnedOn = false;
 
-    private bool found
-    = false;
+    private bool found = false;
 
     public void Start()
     {
